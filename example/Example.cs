@@ -10,8 +10,8 @@ public class Example
         SocketClient.StartClient(args[0], args[1]);
         for (int i = 2; i < args.Length; i++)
         {
-            SocketClient.SendMsg(Encoding.ASCII.GetBytes(args[i]));
-            Console.WriteLine(Encoding.ASCII.GetString(SocketClient.ReceiveMsg()));
+            SocketClient.SendMsg(Encoding.UTF8.GetBytes(args[i]));
+            Console.WriteLine(Encoding.UTF8.GetString(SocketClient.ReceiveMsg()));
         }
         SocketClient.StopClient();
 
@@ -23,7 +23,7 @@ public class Example
             client.BeginRead(ref buffer);
             client.BeginSend(args[i]);
             SpinWait.SpinUntil(() => buffer[args[i].Length - 1] != 0, 5000);
-            Console.WriteLine(Encoding.ASCII.GetString(buffer).TrimEnd('\0'));
+            Console.WriteLine(Encoding.UTF8.GetString(buffer).TrimEnd('\0'));
         }
         Console.WriteLine(client.IsConnected());
         client.Stop();

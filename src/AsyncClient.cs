@@ -38,13 +38,15 @@ public class AsyncClient
 
     public void BeginSend(string xml)
     {
-        byte[] buffer = Encoding.ASCII.GetBytes(xml);
+        byte[] buffer = Encoding.UTF8.GetBytes(xml);
         tcpClient.GetStream().BeginWrite(buffer, 0, buffer.Length, new AsyncCallback(EndSend), buffer);
     }
 
     public void EndSend(IAsyncResult result)
     {
         Byte[] buffer = (Byte[])result.AsyncState;
+        if(tcpClient.Connected)
+            tcpClient.GetStream().EndWrite(result);
     }
 
     public void Stop()

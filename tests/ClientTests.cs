@@ -75,10 +75,10 @@ public class AsyncClientTests
         AsyncClient client = new AsyncClient();
         client.Initialize("127.0.0.1", port);
         Socket peer = listener.AcceptSocket();
-        client.BeginSend("hello");
+        client.BeginSend("héllo");
         byte[] got = new byte[8];
         int count = peer.Receive(got);
-        Assert.Equal("hello", Encoding.ASCII.GetString(got, 0, count));
+        Assert.Equal("héllo", Encoding.UTF8.GetString(got, 0, count));
         listener.Stop();
     }
 
