@@ -22,7 +22,7 @@ public class Example
             byte[] buffer = new byte[1024];
             client.BeginRead(ref buffer);
             client.BeginSend(args[i]);
-            SpinWait.SpinUntil(() => buffer[args[i].Length - 1] != 0, 5000);
+            SpinWait.SpinUntil(() => buffer[Encoding.UTF8.GetByteCount(args[i]) - 1] != 0, 5000);
             Console.WriteLine(Encoding.UTF8.GetString(buffer).TrimEnd('\0'));
         }
         Console.WriteLine(client.IsConnected());
