@@ -9,10 +9,10 @@ public class SocketClient
     {
         try
         {
-            IPAddress ip_return = IPAddress.Parse(ip);
-            int port_return = Convert.ToInt32(port);
-            IPEndPoint remoteEP = new IPEndPoint(ip_return, port_return);
-            sender = new Socket(ip_return.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+            IPAddress ipAddress = IPAddress.Parse(ip);
+            int portNumber = Convert.ToInt32(port);
+            IPEndPoint remoteEP = new IPEndPoint(ipAddress, portNumber);
+            sender = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
             try
             {
                 sender.Connect(remoteEP);
