@@ -31,7 +31,6 @@ public class AsyncClient
     {
         if(tcpClient.Connected)
         {
-            Byte[] buffer = (Byte[])result.AsyncState;
             tcpClient.GetStream().EndRead(result);
         }
     }
@@ -44,7 +43,6 @@ public class AsyncClient
 
     public void EndSend(IAsyncResult result)
     {
-        Byte[] buffer = (Byte[])result.AsyncState;
         if(tcpClient.Connected)
             tcpClient.GetStream().EndWrite(result);
     }

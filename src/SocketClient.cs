@@ -16,7 +16,6 @@ public class SocketClient
             try
             {
                 sender.Connect(remoteEP);
-                var temp = sender.RemoteEndPoint.ToString();
             }
             catch (Exception)
             {
