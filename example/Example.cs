@@ -22,7 +22,8 @@ public class Example
             byte[] buffer = new byte[1024];
             client.BeginRead(ref buffer);
             client.BeginSend(args[i]);
-            SpinWait.SpinUntil(() => buffer[Encoding.UTF8.GetByteCount(args[i]) - 1] != 0, 5000);
+            int length = Encoding.UTF8.GetByteCount(args[i]);
+            SpinWait.SpinUntil(() => buffer[length - 1] != 0, 5000);
             Console.WriteLine(Encoding.UTF8.GetString(buffer).TrimEnd('\0'));
         }
         Console.WriteLine(client.IsConnected());
